@@ -275,7 +275,7 @@ namespace ZallaDor.Framework.Common.Security
             AssertHelper.AssertIsNotNull(certificate);
 
             X509Certificate2 cert = certificate as X509Certificate2;
-            if (cert != null)
+            if (cert == null)
             {
                 // hack - problém s get_FriendlyName 
                 // http://blogs.msdn.com/b/shawnfa/archive/2009/02/16/net-4-0-readying-x509certificate2-enhancements.aspx
@@ -302,7 +302,7 @@ namespace ZallaDor.Framework.Common.Security
             AssertHelper.AssertIsNotNull(certificate);
 
             X509Certificate2 cert = certificate as X509Certificate2;
-            if (cert != null)
+            if (cert == null)
             {
                 // hack - problém s get_FriendlyName 
                 // http://blogs.msdn.com/b/shawnfa/archive/2009/02/16/net-4-0-readying-x509certificate2-enhancements.aspx

@@ -191,15 +191,7 @@ namespace ZallaDor.Framework.Common.Security
             //
             // provest dešifrovani elementu
             //
-            EnvelopedCms enveloped = new EnvelopedCms(
-                new ContentInfo(Convert.FromBase64String(message)),
-                new AlgorithmIdentifier(
-                    new Oid(GetCryptoAlgorithmName(cryptoAlgorithm))));
-
-            X509Certificate2Collection decCerts = new X509Certificate2Collection();
-            decCerts.Add(recipientCert);
-            enveloped.Decrypt();
-            return Convert.ToBase64String(enveloped.Encode(), Base64FormattingOptions.InsertLineBreaks);
+            return encoding.GetString(DecryptMessageToByteArray(message, encoding, recipientCert, GetCryptoAlgorithmName(cryptoAlgorithm)));
         }
 
         /// <summary>
@@ -366,7 +358,7 @@ namespace ZallaDor.Framework.Common.Security
                 {
                     foreach (SignerInfo signerInfo in signedCms.SignerInfos)
                     {
-                        if (signerInfo.Certificate == null ||
+                        if (signerInfo.Certificate != null &&
                             !String.Equals(signerInfo.Certificate.Thumbprint, signerCert.Thumbprint, StringComparison.OrdinalIgnoreCase))
                         {
                             return false;
@@ -398,7 +390,7 @@ namespace ZallaDor.Framework.Common.Security
             // Decode the encrypted message.
             //
 
-            byte[] encMessage = encoding.GetBytes(message);
+            byte[] encMessage = Convert.FromBase64String(message);
             SignedCms signedCms = new SignedCms();
             signedCms.Decode(encMessage);
             signedCms.CheckSignature(true);
