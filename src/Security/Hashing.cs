@@ -18,8 +18,7 @@ namespace ZallaDor.Framework.Common.Security
         {
             string result;
 
-            HashAlgorithm hashManager = GetHashManager(hashAlgorithm);
-
+            using (HashAlgorithm hashManager = GetHashManager(hashAlgorithm))
             using (Stream stream = new FileStream(fileName, FileMode.Open, FileAccess.Read))
             {
                 byte[] bytesHash = hashManager.ComputeHash(stream);
@@ -47,9 +46,11 @@ namespace ZallaDor.Framework.Common.Security
         {
             string result;
 
-            HashAlgorithm hashManager = GetHashManager(hashAlgorithm);
-
-            byte[] bytesHash = hashManager.ComputeHash(encoding.GetBytes(inputString));
+            byte[] bytesHash;
+            using (HashAlgorithm hashManager = GetHashManager(hashAlgorithm))
+            {
+                bytesHash = hashManager.ComputeHash(encoding.GetBytes(inputString));
+            }
             if (base64)
             {
                 result = Convert.ToBase64String(bytesHash);
