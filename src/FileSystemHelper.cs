@@ -245,7 +245,7 @@ namespace ZallaDor.Framework.Common
 
 			// Two rules are added for the file, mirroring the folder case. The whole ACL is
 			// written back afterwards.
-			fileSecurity.AddAccessRule(new FileSystemAccessRule(accountName, rights, InheritanceFlags.None, PropagationFlags.InheritOnly, controlType));
+			fileSecurity.AddAccessRule(new FileSystemAccessRule(accountName, rights, InheritanceFlags.None, PropagationFlags.None, controlType));
 			fileSecurity.AddAccessRule(new FileSystemAccessRule(accountName, rights, controlType));
 			fileInfo.SetAccessControl(fileSecurity);
 		}
@@ -266,7 +266,7 @@ namespace ZallaDor.Framework.Common
 
 			// These mirror the two rules built in AddFilePermission so that both entries lose the
 			// given rights.
-			fileSecurity.RemoveAccessRule(new FileSystemAccessRule(accountName, rights, InheritanceFlags.None, PropagationFlags.InheritOnly, controlType));
+			fileSecurity.RemoveAccessRule(new FileSystemAccessRule(accountName, rights, InheritanceFlags.None, PropagationFlags.None, controlType));
 			fileSecurity.RemoveAccessRule(new FileSystemAccessRule(accountName, rights, controlType));
 			fileInfo.SetAccessControl(fileSecurity);
 		}
