@@ -1,4 +1,3 @@
-#if !NETCOREAPP1_1
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 
@@ -13,10 +12,12 @@ namespace ZallaDor.Framework.Common.Security
             get { return _Certificate; }
         }
 
+#if !NETCOREAPP1_1
         public AsymmetricAlgorithm PrivateKey
         {
             get { return _Certificate.PrivateKey; }
         }
+#endif
 
         public PublicKey PublicKey
         {
@@ -38,4 +39,3 @@ namespace ZallaDor.Framework.Common.Security
         #endregion
     }
 }
-#endif
