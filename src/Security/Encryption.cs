@@ -346,7 +346,8 @@ namespace ZallaDor.Framework.Common.Security
                 {
                     extraStore.Add(signerCert);
                 }
-                signedCms.CheckSignature(extraStore, true);
+                // bez zadaného certifikátu se ověřuje i důvěra v certifikát podepisujícího
+                signedCms.CheckSignature(extraStore, signerCert != null);
 
                 if (signedCms.SignerInfos.Count == 0)
                 {
@@ -393,7 +394,7 @@ namespace ZallaDor.Framework.Common.Security
             byte[] encMessage = Convert.FromBase64String(message);
             SignedCms signedCms = new SignedCms();
             signedCms.Decode(encMessage);
-            signedCms.CheckSignature(true);
+            signedCms.CheckSignature(false);
 
             //
             // extract original content from signed message

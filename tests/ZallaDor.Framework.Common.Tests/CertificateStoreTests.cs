@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Security.Cryptography.X509Certificates;
 using System.Text.RegularExpressions;
@@ -53,11 +52,7 @@ namespace ZallaDor.Framework.Common.Tests
         [Fact]
         public void SelectsTheTypedNumberFromTheStore()
         {
-            var pem = Path.GetTempFileName();
-            File.WriteAllText(pem, "-----BEGIN CERTIFICATE-----\n" + Convert.ToBase64String(_cert.RawData, Base64FormattingOptions.InsertLineBreaks) + "\n-----END CERTIFICATE-----\n");
-            using (var sync = Process.Start(new ProcessStartInfo("cert-sync", "--quiet --user " + pem) { UseShellExecute = false }))
-                sync.WaitForExit();
-            File.Delete(pem);
+            TestCertificate.Trust();
 
             var output = new StringWriter();
             var (originalIn, originalOut) = (Console.In, Console.Out);

@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
@@ -21,6 +22,27 @@ namespace ZallaDor.Framework.Common.Tests
         public static X509Certificate2 Other()
         {
             return new X509Certificate2(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "other.cer"));
+        }
+
+        public static X509Certificate2 Untrusted()
+        {
+            return new X509Certificate2(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "untrusted.pfx"), Password);
+        }
+
+        private static readonly Lazy<bool> s_trusted = new Lazy<bool>(() =>
+        {
+            var pem = Path.GetTempFileName();
+            File.WriteAllText(pem, "-----BEGIN CERTIFICATE-----\n" + Convert.ToBase64String(Load().RawData, Base64FormattingOptions.InsertLineBreaks) + "\n-----END CERTIFICATE-----\n");
+            using (var sync = Process.Start(new ProcessStartInfo("cert-sync", "--quiet --user " + pem) { UseShellExecute = false }))
+                sync.WaitForExit();
+            File.Delete(pem);
+            return true;
+        });
+
+        /// <summary>Puts the test certificate into the user's trust (cert-sync), once.</summary>
+        public static void Trust()
+        {
+            Assert.True(s_trusted.Value);
         }
     }
 
@@ -46,13 +68,17 @@ namespace ZallaDor.Framework.Common.Tests
             Assert.False(Encryption.VerifyMessage(Message, "not base64!", Encoding.UTF8, _cert, HashAlgorithms.SHA1));
             Assert.False(Encryption.VerifyMessage(Message, signature, Encoding.UTF8, TestCertificate.Other(), HashAlgorithms.SHA1));
             Assert.False(Encryption.VerifyMessage(Message, Encryption.SignMessage(Message, _cert, HashAlgorithms.SHA256, true), Encoding.Default, TestCertificate.Other(), HashAlgorithms.SHA256));
+            Assert.False(Encryption.VerifyMessage(Message, Encryption.SignMessage(Message, Encoding.UTF8, TestCertificate.Untrusted(), X509IncludeOption.EndCertOnly, true), Encoding.UTF8, null, HashAlgorithms.SHA1));
         }
 
         [Fact]
         public void AttachedSignatureReturnsTheSignedText()
         {
+            TestCertificate.Trust();
             var signed = Encryption.SignMessage(Message, Encoding.UTF8, _cert, X509IncludeOption.EndCertOnly, false);
             Assert.Equal(Message, Encryption.VerifyMessage(signed, Encoding.UTF8));
+            var untrusted = Encryption.SignMessage(Message, Encoding.UTF8, TestCertificate.Untrusted(), X509IncludeOption.EndCertOnly, false);
+            Assert.Throws<CryptographicException>(() => Encryption.VerifyMessage(untrusted, Encoding.UTF8));
         }
 
         [Fact]
