@@ -115,11 +115,11 @@ namespace ZallaDor.Framework.Common.Security
         }
 
         /// <summary>
-        /// Naète certifikát ze souboru.
+        /// Načte certifikát ze souboru.
         /// </summary>
         /// <param name="fileName">Plná nebo relativní cesta k souboru.</param>
-        /// <param name="password">Heslo k souboru nebo null, pokud není potøeba.</param>
-        /// <returns>Naèteny certifikát nebo null.</returns>
+        /// <param name="password">Heslo k souboru nebo null, pokud není potřeba.</param>
+        /// <returns>Načteny certifikát nebo null.</returns>
         public static X509Certificate2 LoadCertificateFromFile(string fileName, string password)
         {
             // validate
@@ -127,7 +127,7 @@ namespace ZallaDor.Framework.Common.Security
             AssertHelper.AssertIsNotEmpty(fileName);
 
             //
-            // provest naètení certifikátu z filesystemu
+            // provest načtení certifikátu z filesystemu
             //
 
             string strFilePath = fileName;
@@ -150,11 +150,11 @@ namespace ZallaDor.Framework.Common.Security
         }
 
         /// <summary>
-        /// Naète certifikát (referenci na systémový klíè) ze systémového úložištì.
+        /// Načte certifikát (referenci na systémový klíč) ze systémového úložiště.
         /// </summary>
-        /// <param name="thumbprint">Otisk certifikátu nebo reprezentativní øetìzec, jednoznaènì identifikující požadovaný certifikát.</param>
-        /// <param name="storeName">Jméno úložištì.</param>
-        /// <param name="storeLocation">Umístìní úložištì.</param>
+        /// <param name="thumbprint">Otisk certifikátu nebo reprezentativní řetězec, jednoznačně identifikující požadovaný certifikát.</param>
+        /// <param name="storeName">Jméno úložiště.</param>
+        /// <param name="storeLocation">Umístění úložiště.</param>
         /// <returns>Navrácen certifikát nebo null.</returns>
         public static X509Certificate2 LoadCertificateFromStore(StoreName storeName, StoreLocation storeLocation, string thumbprint)
         {
@@ -163,7 +163,7 @@ namespace ZallaDor.Framework.Common.Security
             AssertHelper.AssertIsNotEmpty(thumbprint);
 
             //
-            // provest naètení system key storu
+            // provest načtení system key storu
             //
             X509Certificate2 result = null;
 
@@ -191,10 +191,10 @@ namespace ZallaDor.Framework.Common.Security
         }
 
         /// <summary>
-        /// Pøedstaví modální dialog pro interaktivní výmìr certifikátu z úložištì.
+        /// Představí modální dialog pro interaktivní výměr certifikátu z úložiště.
         /// </summary>
-        /// <param name="storeName">Jméno úložištì.</param>
-        /// <param name="storeLocation">Umístìní úložištì.</param>
+        /// <param name="storeName">Jméno úložiště.</param>
+        /// <param name="storeLocation">Umístění úložiště.</param>
         /// <returns>Navrácen vybraný certifikát nebo null.</returns>
         public static X509Certificate2 SelectCertificateFromStore(StoreName storeName, StoreLocation storeLocation)
         {
@@ -202,12 +202,12 @@ namespace ZallaDor.Framework.Common.Security
         }
 
         /// <summary>
-        /// Pøedstaví modální dialog pro interaktivní výmìr certifikátu z úložištì.
+        /// Představí modální dialog pro interaktivní výměr certifikátu z úložiště.
         /// </summary>
-        /// <param name="storeName">Jméno úložištì.</param>
-        /// <param name="storeLocation">Umístìní úložištì.</param>
-        /// <param name="dialogTitle">Titulek dialogu pro výmìr certifikátu.</param>
-        /// <param name="dialogMessage">Zpráva v dialogu pro výmìr certifikátu.</param>
+        /// <param name="storeName">Jméno úložiště.</param>
+        /// <param name="storeLocation">Umístění úložiště.</param>
+        /// <param name="dialogTitle">Titulek dialogu pro výměr certifikátu.</param>
+        /// <param name="dialogMessage">Zpráva v dialogu pro výměr certifikátu.</param>
         /// <returns>Navrácen vybraný certifikát nebo null.</returns>
         public static X509Certificate2 SelectCertificateFromStore(StoreName storeName, StoreLocation storeLocation, string dialogTitle, string dialogMessage)
         {
@@ -215,13 +215,13 @@ namespace ZallaDor.Framework.Common.Security
         }
 
         /// <summary>
-        /// Pøedstaví modální dialog pro interaktivní výmìr certifikátu z úložištì.
+        /// Představí modální dialog pro interaktivní výměr certifikátu z úložiště.
         /// </summary>
-        /// <param name="storeName">Jméno úložištì.</param>
-        /// <param name="storeLocation">Umístìní úložištì.</param>
-        /// <param name="dialogTitle">Titulek dialogu pro výmìr certifikátu.</param>
-        /// <param name="dialogMessage">Zpráva v dialogu pro výmìr certifikátu.</param>
-        /// <param name="parent">Pøedek dialogu.</param>
+        /// <param name="storeName">Jméno úložiště.</param>
+        /// <param name="storeLocation">Umístění úložiště.</param>
+        /// <param name="dialogTitle">Titulek dialogu pro výměr certifikátu.</param>
+        /// <param name="dialogMessage">Zpráva v dialogu pro výměr certifikátu.</param>
+        /// <param name="parent">Předek dialogu.</param>
         /// <returns>Navrácen vybraný certifikát nebo null.</returns>
         public static X509Certificate2 SelectCertificateFromStore(StoreName storeName, StoreLocation storeLocation, string dialogTitle, string dialogMessage, IntPtr parent)
         {
@@ -230,7 +230,7 @@ namespace ZallaDor.Framework.Common.Security
             try
             {
                 //
-                // provest naètení system key storu
+                // provest načtení system key storu
                 //
                 store = new X509Store(storeName, storeLocation);
                 store.Open(OpenFlags.OpenExistingOnly);
@@ -245,7 +245,7 @@ namespace ZallaDor.Framework.Common.Security
                     X509SelectionFlag.SingleSelection,
                     parent);
 
-                // pøedpokladem je SingleSelection, tudíž by v kolekci mìl být právì jeden prvek nebo null, pokud uživatel nevybral žádný certifikát
+                // předpokladem je SingleSelection, tudíž by v kolekci měl být právě jeden prvek nebo null, pokud uživatel nevybral žádný certifikát
                 if (selectedCerts != null && selectedCerts.Count > 0)
                 {
                     return selectedCerts[0];

@@ -91,7 +91,7 @@ namespace ZallaDor.Framework.Common.Security
 
         /// <summary>
         /// zdpodp:DataBoxEncryptObjective
-        /// Recipient (informace o datové zprávě) - napø. DS
+        /// Recipient (informace o datové zprávě) - např. DS
         /// </summary>
         /// <param name="message"></param>
         /// <param name="recipientCert"></param>
@@ -109,9 +109,9 @@ namespace ZallaDor.Framework.Common.Security
 
         /// <summary>
         /// Zaširfruje v bajtech zadanou zprávu pro zadaného s jejího konkretního certifikátu a šifrovacího algoritmu.
-        /// Návratem je string "base64" - protož je požadavek na elektronickou schránku, aby byl odpovìï XML řetìzec vebném formátu.
+        /// Návratem je string "base64" - protož je požadavek na elektronickou schránku, aby byl odpověď XML řetězec vebném formátu.
         /// </summary>
-        /// <param name="messageBytes">zpráva - Pøedpokládá se formát UTF-8</param>
+        /// <param name="messageBytes">zpráva - Předpokládá se formát UTF-8</param>
         /// <param name="recipientCert"></param>
         /// <param name="cryptoAlgorithm"></param>
         /// <returns></returns>
@@ -167,7 +167,7 @@ namespace ZallaDor.Framework.Common.Security
         }
 
         /// <summary>
-        /// Dešifruje pøijmutý element.
+        /// Dešifruje přijmutý element.
         /// </summary>
         /// <param name="message"></param>
         /// <param name="recipientCert"></param>
@@ -179,7 +179,7 @@ namespace ZallaDor.Framework.Common.Security
         }
 
         /// <summary>
-        /// Dešifruje pøijmutý element.
+        /// Dešifruje přijmutý element.
         /// </summary>
         /// <param name="message"></param>
         /// <param name="encoding"></param>
