@@ -207,8 +207,8 @@ namespace ZallaDor.Framework.Common.Security
             try
             {
                 byte[] messageBytes = System.Convert.FromBase64String(message);
-                ContentInfo contentInfo1 = new ContentInfo(messageBytes);
-                EnvelopedCms enveloped = new EnvelopedCms(SubjectIdentifierType.IssuerAndSerialNumber, contentInfo1, new AlgorithmIdentifier(new Oid(cryptoAlgorithmName)));
+                ContentInfo contentInfo = new ContentInfo(messageBytes);
+                EnvelopedCms enveloped = new EnvelopedCms(SubjectIdentifierType.IssuerAndSerialNumber, contentInfo, new AlgorithmIdentifier(new Oid(cryptoAlgorithmName)));
                 X509Certificate2Collection decCerts = new X509Certificate2Collection();
                 decCerts.Add(dzdpnDecryptCert);
 
