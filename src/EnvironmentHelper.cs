@@ -29,14 +29,13 @@ namespace ZallaDor.Framework.Common
 		/// </summary>
 		public static DotNetVersions GetDotNetVersions()
 		{
-			var ret = DotNetVersions.NotInstalled | GetVer_10()
+			return DotNetVersions.NotInstalled | GetVer_10()
 				| GetVer_xx(net11key, DotNetVersions.Ver_01_01_Or, DotNetVersions.Ver_01_01_Sp1, DotNetVersions.Ver_01_01_Sp1)
 				| GetVer_xx(net20key, DotNetVersions.Ver_02_00_Or, DotNetVersions.Ver_02_00_Sp1, DotNetVersions.Ver_02_00_Sp2)
 					| GetVer_xx(net30key, DotNetVersions.Ver_03_00_Or, DotNetVersions.Ver_03_00_Sp1, DotNetVersions.Ver_03_00_Sp2)
 							| GetVer_xx(net35key, DotNetVersions.Ver_03_05_Or, DotNetVersions.Ver_03_05_Sp1, DotNetVersions.Ver_03_05_Sp2)
 									| GetVer_xx(net40keyClient, DotNetVersions.Ver_04_00_Client_Or, DotNetVersions.Ver_04_00_Client_Sp1, DotNetVersions.Ver_04_00_Client_Sp2)
 											| GetVer_xx(net40keyFull, DotNetVersions.Ver_04_00_Full_Or, DotNetVersions.Ver_04_00_Full_Sp1, DotNetVersions.Ver_04_00_Full_Sp2);
-			return ret;
 		}
 
 		/// <summary>

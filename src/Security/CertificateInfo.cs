@@ -285,16 +285,12 @@ namespace ZallaDor.Framework.Common.Security
             //
             // provest test certifikátu
             //
-            String result;
-
             if (!String.IsNullOrEmpty(cert.FriendlyName))
             {
                 return cert.FriendlyName;
             }
 
-            result = GetCertificateInfo(cert, "CN");
-
-            return result;
+            return GetCertificateInfo(cert, "CN");
         }
 
         public static String GetCertificateInfo(X509Certificate certificate, string key)

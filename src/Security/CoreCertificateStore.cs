@@ -75,9 +75,7 @@ namespace ZallaDor.Framework.Common.Security
         public CoreCertificate CertificateBySerialNumber(string serialNumber)
         {
 #if NETCOREAPP1_1
-            CoreCertificate result = null;
-            result = new CoreCertificate(null);
-            return result;
+            return new CoreCertificate(null);
 #else
             _Logger.Debug("Hledání certifikátu {0} v StorageLocation:{1} StorageName:{2}",
                serialNumber, System.Enum.GetName(typeof(StoreLocation), _Storage.Location), _Storage.Name);
@@ -100,18 +98,14 @@ namespace ZallaDor.Framework.Common.Security
             
             _Storage.Close();
 
-            CoreCertificate result = null;
-            result = new CoreCertificate(cert);
-            return result;
+            return new CoreCertificate(cert);
 #endif
         }
 
         public CoreCertificate CertificateByUniqueId(CoreCertificateUniqueId certUniqueId)
         {
 #if NETCOREAPP1_1
-            CoreCertificate result = null;
-            result = new CoreCertificate(null);
-            return result;
+            return new CoreCertificate(null);
 #else
             _Logger.Debug("Hledání certifikátu {0} v StorageLocation:{1} StorageName:{2}",
                certUniqueId.UniqueID, System.Enum.GetName(typeof(StoreLocation), _Storage.Location), _Storage.Name);
@@ -135,9 +129,7 @@ namespace ZallaDor.Framework.Common.Security
             
             _Storage.Close();
 
-            CoreCertificate result = null;
-            result = new CoreCertificate(cert);
-            return result;
+            return new CoreCertificate(cert);
 #endif
 
         }

@@ -281,9 +281,6 @@ namespace ZallaDor.Framework.Common.Security
             }
 
 
-            // result
-            String result = null;
-
             //
             // perform decryption
             //            
@@ -306,8 +303,7 @@ namespace ZallaDor.Framework.Common.Security
                         {
                             // Read the decrypted bytes from the decrypting stream
                             // and place them in a string.
-                            result = srDecrypt.ReadToEnd();
-                            return result;
+                            return srDecrypt.ReadToEnd();
                         }
                     }
                 }
